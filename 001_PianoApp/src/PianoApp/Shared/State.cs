@@ -1,0 +1,7 @@
+namespace PianoApp.Shared
+{
+    public enum State
+    {
+        Play, Pause, Stop
+    }
+}

@@ -1,0 +1,8 @@
+namespace PianoApp.Shared
+{
+    public enum VisualMode
+    {
+        Visualize,
+        Learn
+    }
+}

@@ -1,0 +1,6 @@
+using GalaSoft.MvvmLight;
+using PianoApp.Services;
+
+namespace PianoApp.ViewModels
+{
+}

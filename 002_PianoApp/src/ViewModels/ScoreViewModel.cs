@@ -1,0 +1,8 @@
+using GalaSoft.MvvmLight;
+using PianoApp.Services;
+using SkiaSharp;
+using Xamarin.Forms;
+
+namespace PianoApp.ViewModels
+{
+}

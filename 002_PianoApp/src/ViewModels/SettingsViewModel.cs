@@ -1,0 +1,7 @@
+using GalaSoft.MvvmLight;
+using PianoApp.Services;
+using Xamarin.Forms;
+
+namespace PianoApp.ViewModels
+{
+}
