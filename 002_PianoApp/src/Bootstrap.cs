@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Autofac;
 using Autofac.Extras.CommonServiceLocator;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using PianoApp.Services;
 using VisualPiano.Services;
 using Xamarin.Essentials;

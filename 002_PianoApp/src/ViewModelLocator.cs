@@ -1,4 +1,4 @@
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using PianoApp.Services;
 using PianoApp.ViewModels;
 

@@ -12,7 +12,7 @@ namespace PianoApp.Models
     using PianoApp.ViewModels;
     using PianoApp.Services;
 
-    public class Track : ObservableObject
+    public partial class Track : ObservableObject
     {
         string id,
             name,

@@ -1,3 +1,7 @@
+using System;
+using System.Runtime.CompilerServices;
+using PianoApp.Helpers;
+using PianoApp.Services;
 using Xamarin.Forms;
 
 namespace PianoApp.ViewModels
@@ -12,5 +16,23 @@ namespace PianoApp.ViewModels
         protected BaseViewModel()
         {
         }
+
+        protected BaseViewModel(IPianoGame pianoGame, IAudioEngine audioEngine, IMidiController midiController, IMidiRecorder midiRecorder, ISettings settings)
+        {
+            PianoGame = pianoGame;
+            AudioEngine = audioEngine;
+            MidiController = midiController;
+            MidiRecorder = midiRecorder;
+            Settings = settings;
+        }
+
+        protected IPianoGame PianoGame { get; }
+        protected IAudioEngine AudioEngine { get; }
+        protected IMidiController MidiController { get; }
+        protected IMidiRecorder MidiRecorder { get; }
+        protected ISettings Settings { get; }
+
+        protected bool SetProperty<T>(ref T field, T value, [CallerMemberName] string propertyName = null, Action<T, T> onChanged = null)
+            => Bindable.SetProperty(ref field, value, () => OnPropertyChanged(propertyName), onChanged);
     }
 }

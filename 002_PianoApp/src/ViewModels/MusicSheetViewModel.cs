@@ -4,7 +4,6 @@ using Newtonsoft.Json.Linq;
 using PianoApp.Models.Music;
 using PianoApp.Models.OSMD;
 using PianoApp.Services;
-using Plugin.InputKit.Shared.Configuration;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
 using System;

@@ -6,7 +6,6 @@ using System.Diagnostics.CodeAnalysis;
 using Commons.Music.Midi;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
-using Plugin.SimpleAudioPlayer;
 using PianoApp.Models;
 using PianoApp.Messages;
 using PianoApp.Converters;

@@ -1,6 +1,5 @@
 using CoreLocation;
 using UIKit;
-using PianoApp.Core.ViewModels;
 using Xamarin.Forms;
 
 using PianoApp.Services;
