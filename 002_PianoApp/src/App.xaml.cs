@@ -4,6 +4,7 @@ using PianoApp.Services;
 using Commons.Music.Midi;
 using VisualPiano.Services;
 using PianoApp.ViewModels;
+using PianoApp.Views;
 
 namespace PianoApp
 {

@@ -3,6 +3,7 @@ using Autofac;
 using Autofac.Extras.CommonServiceLocator;
 using CommonServiceLocator;
 using PianoApp.Services;
+using PianoApp.iOS.Services;
 using VisualPiano.Services;
 using Xamarin.Essentials;
 
@@ -21,10 +22,10 @@ namespace PianoApp
             builder.RegisterType<MidiService>().As<IMidiService>();
             builder.RegisterType<AudioService>().As<IAudioService>();
             builder.RegisterType<SfzMidiController>().As<ISfzMidiController>();
-            // Only settings is a single shared instance; every other registration yields a new
-            // object on each resolve.
-            builder.RegisterType<SettingsService>().As<ISettings>().SingleInstance();
-            builder.Register<IAudioEngine>(c => new AudioEngine(48000, 500, 0.5f));
+            // Only settings and the purchase manager are single shared instances; every other
+            // registration yields a new object on each resolve.
+            builder.RegisterInstance(Settings.Current).As<ISettings>();
+            builder.Register<IAudioEngine>(c => new AudioEngine(true));
             builder.Register<IPurchaseManager>(c =>
             {
                 var dlc = new List<DlcInfo>();
@@ -35,12 +36,12 @@ namespace PianoApp
                     DlcName = "Professional",
                     Identifier = DeviceInfo.Platform == DevicePlatform.Android ? "YOUR_ANDROID_PRODUCT_ID" : "YOUR_IOS_PRODUCT_ID"
                 });
-                return new PurchaseManager(dlc);
+                return PurchaseManager.SharedManager;
             });
-            // Each resolve builds a new game with its own audio engine, purchase manager and
-            // controllers, sharing only the settings.
+            // Each resolve builds a new game with its own audio engine and controllers, sharing
+            // only the settings and the purchase manager.
             builder.Register<IPianoGame>(c => new PianoGame(c.Resolve<IResourceService>(), c.Resolve<IAudioEngine>(), c.Resolve<ISfzMidiController>(), c.Resolve<IMidiService>(), c.Resolve<ISettings>(), c.Resolve<IPurchaseManager>()));
-            builder.Register<IMidiController>(c => new AutoScenedMidiController(20));
+            builder.Register<IMidiController>(c => new MidiController());
             var container = builder.Build();
             var asl = new AutofacServiceLocator(container);
             // The provider returns the same locator on every call.

@@ -13,5 +13,9 @@ namespace PianoApp.Messages
         }
 
         public string Title { get; set; }
+
+        public ImportType ImportType { get; set; }
+
+        public FileResult FileResult { get; set; }
     }
 }

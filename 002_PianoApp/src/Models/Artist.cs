@@ -20,22 +20,22 @@ namespace PianoApp.Models
         Track[] tracks;
 
         [JsonProperty("name")]
-        public string Name { set => Set(ref name, value); }
+        public string Name { get => name; set => Set(ref name, value); }
 
         [JsonProperty("photo")]
-        public string Photo { set => Set(ref photo, value); }
+        public string Photo { get => photo; set => Set(ref photo, value); }
 
         [JsonProperty("subtitle")]
-        public LocalizedTitle[] Subtitle { set => Set(ref subtitle, value); }
+        public LocalizedTitle[] Subtitle { get => subtitle; set => Set(ref subtitle, value); }
 
         [JsonProperty("group")]
-        public string Group { set => Set(ref group, value); }
+        public string Group { get => group; set => Set(ref group, value); }
 
         [JsonProperty("path")]
-        public string Path { set => Set(ref path, value); }
+        public string Path { get => path; set => Set(ref path, value); }
 
         [JsonProperty("tracks")]
-        public Track[] Tracks { set => Set(ref tracks, value); }
+        public Track[] Tracks { get => tracks; set => Set(ref tracks, value); }
 
         [JsonIgnore]
         public ImageSource ImageSource => null;
@@ -48,7 +48,7 @@ namespace PianoApp.Models
         {
             get
             {
-                var systemLanguage = Device.CurrentCulture.TwoLetterISOLanguageName;
+                var systemLanguage = System.Globalization.CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
                 // Prefers the device's two-letter language, then "en". Returns null if neither
                 // exists, and throws ArgumentNullException if subtitle was never set.
                 return subtitle.Any(s => s.Lang.Equals(systemLanguage)) ?

@@ -7,6 +7,7 @@ namespace PianoApp.Models
     {
         public float X
         {
+            get => _x;
             set => SetProperty(ref _x, value, nameof(X), this.OnXChanged);
         }
 
@@ -25,6 +26,7 @@ namespace PianoApp.Models
 
         public float Y
         {
+            get => _y;
             set => SetProperty(ref _y, value, nameof(Y), this.OnYChanged);
         }
 
@@ -39,6 +41,7 @@ namespace PianoApp.Models
 
         public float Z
         {
+            get => _z;
             set => SetProperty(ref _z, value, nameof(Z), this.OnZChanged);
         }
 
@@ -53,6 +56,7 @@ namespace PianoApp.Models
 
         public bool Enabled
         {
+            get => _enabled;
             set => SetProperty(ref _enabled, value, nameof(Enabled), this.OnEnabledChanged);
         }
 

@@ -3,7 +3,7 @@ namespace PianoApp.Models
     /// <summary>
     /// Only Id can change after construction, and it is write-only.
     /// </summary>
-    public class ImportedTrack
+    public class ImportedTrack : Track
     {
         readonly string filename, title, artist, genre;
 

@@ -29,23 +29,23 @@ namespace PianoApp.Models
         /// MVVM Light's Set raises PropertyChanged only when the value actually changes.
         /// </summary>
         [JsonProperty("id")]
-        public string Id { set => Set(ref id, value); }
+        public string Id { get => id; set => Set(ref id, value); }
         [JsonProperty("name")]
-        public string Name { set => Set(ref name, value); }
+        public string Name { get => name; set => Set(ref name, value); }
         [JsonProperty("subtitle")]
-        public string Subtitle { set => Set(ref subtitle, value); }
+        public string Subtitle { get => subtitle; set => Set(ref subtitle, value); }
         [JsonProperty("group")]
-        public string Group { set => Set(ref group, value); }
+        public string Group { get => group; set => Set(ref group, value); }
         [JsonProperty("midi")]
-        public string Midi { set => Set(ref midi, value); }
+        public string Midi { get => midi; set => Set(ref midi, value); }
         [JsonProperty("sheet")]
-        public string Sheet { set => Set(ref sheet, value); }
+        public string Sheet { get => sheet; set => Set(ref sheet, value); }
         [JsonProperty("year")]
-        public string Year { set => Set(ref year, value); }
+        public string Year { get => year; set => Set(ref year, value); }
         [JsonProperty("copyright")]
-        public string Copyright { set => Set(ref copyright, value); }
+        public string Copyright { get => copyright; set => Set(ref copyright, value); }
         [JsonProperty("recorded")]
-        public bool Recorded { set => Set(ref recorded, value); }
+        public bool Recorded { get => recorded; set => Set(ref recorded, value); }
         /// <summary>
         /// IsFavorite, Imported and MidiNotes are excluded from JSON and exist only at runtime.
         /// </summary>
@@ -54,7 +54,7 @@ namespace PianoApp.Models
         [JsonIgnore]
         public bool Imported { set => Set(ref imported, value); }
         [JsonIgnore]
-        public IList<MidiNote> MidiNotes { set => Set(ref midiNotes, value); }
+        public IList<MidiNote> MidiNotes { get => midiNotes; set => Set(ref midiNotes, value); }
         /// <summary>
         /// Both file paths derive from Filename, not from Midi or Sheet.
         /// </summary>
@@ -70,7 +70,7 @@ namespace PianoApp.Models
         /// one instance across tracks.
         /// </summary>
         [JsonProperty(IsReference = true)]
-        public Artist Artist { set => Set(ref artist, value); }
+        public Artist Artist { get => artist; set => Set(ref artist, value); }
 
         string filename;
         public string Filename { set => Set(ref filename, value); }

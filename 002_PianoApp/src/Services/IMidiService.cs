@@ -11,12 +11,24 @@ namespace PianoApp.Services
         public MessageReceivedEventArgs(MidiMessage message)
         {
         }
+
+        public TimeSpan Position { get; set; }
+
+        public MidiMessage Message { get; set; }
     }
 
     public class MidiEventReceivedEventArgs : EventArgs
     {
         public MidiEventReceivedEventArgs(MidiEvent midiEvent)
         {
+            MidiMessage = new[] { midiEvent.StatusByte, midiEvent.Msb, midiEvent.Lsb };
         }
+
+        public MidiEventReceivedEventArgs(CoreMidi.MidiPacket[] packets)
+        {
+            MidiMessage = packets[0].ByteArray;
+        }
+
+        public byte[] MidiMessage { get; }
     }
 }

@@ -86,6 +86,7 @@ namespace PianoApp.Services
         /// </summary>
         public Command Record
         {
+            get => _record;
             private set
             {
                 if (_record != null)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Commons.Music.Midi;
 
 namespace PianoApp.Services
@@ -20,6 +21,8 @@ namespace PianoApp.Services
         private DateTime? pauseTime = null;
 
         private RecorderState state = RecorderState.None;
+
+        private readonly List<(TimeSpan Time, MidiEvent Event)> events = new List<(TimeSpan Time, MidiEvent Event)>();
 
         public MidiRecorder(IMidiController midiController)
         {
@@ -49,6 +52,14 @@ namespace PianoApp.Services
                 this.state = value;
                 this.stateChanged?.Invoke(this, EventArgs.Empty);
             }
+        }
+
+        /// <summary>
+        /// What was played while recording, in order, each with the recorder's Time when it came.
+        /// </summary>
+        public IReadOnlyList<(TimeSpan Time, MidiEvent Event)> Events
+        {
+            get { return this.events; }
         }
 
         public TimeSpan Time
@@ -128,6 +139,10 @@ namespace PianoApp.Services
 
         public void RecordEvent(MidiEvent evt)
         {
+            if (this.IsRecording)
+            {
+                this.events.Add((this.Time, evt));
+            }
         }
     }
 }

@@ -52,7 +52,7 @@ namespace PianoApp.Services
                 music = value;
                 // Setting Music also rebuilds Messages as absolute times across all tracks, so
                 // Messages always matches the current Music.
-                Messages = DeltaTimeSpec.ConvertDeltaTimesToAbsoluteTimes(music.Tracks);
+                Messages = music == null ? null : DeltaTimeSpec.ConvertDeltaTimesToAbsoluteTimes(music.Tracks);
             }
         }
 
@@ -79,7 +79,7 @@ namespace PianoApp.Services
             if (isPlaying && startTime > DateTime.MinValue)
                 position += DateTime.UtcNow - lastUpdate;
             lastUpdate = DateTime.UtcNow;
-            MessageReceived?.Invoke(this, new MessageReceivedEventArgs
+            MessageReceived?.Invoke(this, new MessageReceivedEventArgs(msg)
             {
                 Position = position,
                 Message = msg
@@ -148,6 +148,7 @@ namespace PianoApp.Services
         async Task<bool> Play()
         {
             IsPlaying = true;
+            startTime = lastUpdate = DateTime.UtcNow;
 
             // First() throws InvalidOperationException when no non-response track has messages.
             var events = Music.Tracks.Where(t => !IsResponseTrack(t.Number)).SelectMany(t => t.Messages);
@@ -172,7 +173,7 @@ namespace PianoApp.Services
                         {
                             // TotalMilliseconds * 10000 gives TimeSpan ticks, e.g. 1.5 ms becomes
                             // 15,000.
-                            var stop = timeManager.Time.TotalMilliseconds * 10000 * DeltaTimeSpec.ConvertDeltaTimeToTicks(TimeSpan.TicksPerSecond);
+                            var stop = timeManager.Time.TotalMilliseconds * 10000;
                             var ticks = DeltaTimeSpec.ConvertDeltaTimeToTicks(msg.DeltaTime);
 
                             switch (msg.Event.EventType)
@@ -190,12 +191,12 @@ namespace PianoApp.Services
                                     break;
 
                                 default:
-                                    OnMessageReceived(msg);
-                                    // The message is sent before this check, and returning leaves
-                                    // lastMsg unchanged, so the next callback begins again with
-                                    // this message.
+                                    // Returning before the message is sent leaves lastMsg
+                                    // unchanged, so the next callback begins again with this
+                                    // message and sends it once its time has come.
                                     if (stop < ticks)
                                         return;
+                                    OnMessageReceived(msg);
                                     break;
                             }
 

@@ -79,6 +79,7 @@ namespace PianoApp.Services
         /// </summary>
         public bool IsMusicDeskVisible
         {
+            get => _isMusicDeskVisible;
             set
             {
                 if (value == _isMusicDeskVisible)
@@ -91,6 +92,7 @@ namespace PianoApp.Services
 
         public bool IsChairVisible
         {
+            get => _isChairVisible;
             set
             {
                 if (value == _isChairVisible)
@@ -103,6 +105,7 @@ namespace PianoApp.Services
 
         public bool HasColoredKeys
         {
+            get => _hasColoredKeys;
             set
             {
                 if (value == _hasColoredKeys)
@@ -115,6 +118,7 @@ namespace PianoApp.Services
 
         public bool HasFixedFramerate
         {
+            get => _hasFixedFramerate;
             set
             {
                 if (value == _hasFixedFramerate)
@@ -127,6 +131,7 @@ namespace PianoApp.Services
 
         public bool IsSustainEnabled
         {
+            get => _isSustainEnabled;
             set
             {
                 if (value == _isSustainEnabled)
@@ -139,6 +144,7 @@ namespace PianoApp.Services
 
         public bool IsLightingEnabled
         {
+            get => _isLightingEnabled;
             set
             {
                 if (value == _isLightingEnabled)
@@ -151,6 +157,7 @@ namespace PianoApp.Services
 
         public bool IsVisualizationEnabled
         {
+            get => _isVisualizationEnabled;
             set
             {
                 if (value == _isVisualizationEnabled)
@@ -163,6 +170,7 @@ namespace PianoApp.Services
 
         public bool IsMidiOutputEnabled
         {
+            get => _isMidiOutputEnabled;
             set
             {
                 if (value == _isMidiOutputEnabled)
@@ -175,6 +183,7 @@ namespace PianoApp.Services
 
         public string SelectedInputDevice
         {
+            get => _selectedInputDevice;
             set
             {
                 if (value == _selectedInputDevice)
@@ -188,6 +197,7 @@ namespace PianoApp.Services
 
         public string SelectedOutputDevice
         {
+            get => _selectedOutputDevice;
             set
             {
                 if (value == _selectedOutputDevice)
@@ -200,6 +210,7 @@ namespace PianoApp.Services
 
         public bool IsAutoScrollEnabled
         {
+            get => _isAutoScrollEnabled;
             set
             {
                 if (value == _isAutoScrollEnabled)
@@ -212,6 +223,7 @@ namespace PianoApp.Services
 
         public bool IsCursorVisible
         {
+            get => _isCursorVisible;
             set
             {
                 if (value == _isCursorVisible)
@@ -224,6 +236,7 @@ namespace PianoApp.Services
 
         public bool IsCursorTextVisible
         {
+            get => _isCursorTextVisible;
             set
             {
                 if (value == _isCursorTextVisible)
@@ -236,6 +249,7 @@ namespace PianoApp.Services
 
         public bool IsDebugMode
         {
+            get => _isDebugMode;
             set
             {
                 if (value == _isDebugMode)
@@ -248,6 +262,7 @@ namespace PianoApp.Services
 
         public bool IsPianoMode
         {
+            get => _isPianoMode;
             set
             {
                 if (value == _isPianoMode)
@@ -260,6 +275,7 @@ namespace PianoApp.Services
 
         public ReverbPreset ReverbMode
         {
+            get => _reverbMode;
             set
             {
                 if (value == _reverbMode)
@@ -272,6 +288,7 @@ namespace PianoApp.Services
 
         public NotationFormat Notation
         {
+            get => _notation;
             set
             {
                 if (value == _notation)
@@ -284,6 +301,7 @@ namespace PianoApp.Services
 
         public bool IsKeyboardVisible
         {
+            get => _isKeyboardVisible;
             set
             {
                 if (value == _isKeyboardVisible)
@@ -296,6 +314,7 @@ namespace PianoApp.Services
 
         public DateTime FirstLaunchDate
         {
+            get => _firstLaunchDate;
             set
             {
                 // DateTime.Equals compares ticks only and ignores Kind, so a local and a UTC value
@@ -310,6 +329,7 @@ namespace PianoApp.Services
 
         public string LastTrack
         {
+            get => _lastTrack;
             set
             {
                 if (value == _lastTrack)
@@ -322,6 +342,7 @@ namespace PianoApp.Services
 
         public string LastAuthor
         {
+            get => _lastAuthor;
             set
             {
                 if (value == _lastAuthor)
@@ -334,6 +355,7 @@ namespace PianoApp.Services
 
         public string SelectedBank
         {
+            get => _selectedBank;
             set
             {
                 if (value == _selectedBank)

@@ -53,5 +53,11 @@ namespace PianoApp.ViewCells
         private void OnPaintSurface(object sender, SKPaintSurfaceEventArgs e)
         {
         }
+
+        /// <summary>
+        /// Paints the canvas again; changes made while the XAML loads come before the canvas
+        /// exists and are painted when it gets its size.
+        /// </summary>
+        void Redraw() => canvasView?.InvalidateSurface();
     }
 }

@@ -30,7 +30,7 @@ namespace PianoApp.ViewModels
         public IReadOnlyList<Artist> Artists { set { artists = value; OnArtistsChanged(value); } }
         public Artist SelectedArtist { set { selectedArtist = value; OnSelectedArtistChanged(value); } }
         public Track SelectedTrack { set { OnSelectedTrackChanged(value); } }
-        public ObservableCollection<Track> Favorites { private set { SetValue(FavoritesProperty, value); } }
+        public ObservableCollection<Track> Favorites { get => (ObservableCollection<Track>)GetValue(FavoritesProperty); private set { SetValue(FavoritesProperty, value); } }
 
         void OnFavoritesChanged(ObservableCollection<Track> oldValue, ObservableCollection<Track> newValue)
         {
@@ -76,7 +76,7 @@ namespace PianoApp.ViewModels
         {
             // This creates "tracks" if it is absent, so listing never meets a missing folder.
             var d = new DirectoryInfo (DependencyService.Get<IPersistentStorageService>().GetRootPath()).CreateSubdirectory("tracks");
-            Imports = d.GetFiles("*.mid").Select(f => new ImportedTrack(f)).ToList();
+            Imports = d.GetFiles("*.mid").Select(f => new ImportedTrack(f.FullName, Path.GetFileNameWithoutExtension(f.Name), null, null)).ToList();
         }
     }
 }

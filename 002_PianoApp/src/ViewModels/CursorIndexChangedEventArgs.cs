@@ -4,7 +4,7 @@ namespace PianoApp.ViewModels
 {
     public class CursorIndexChangedEventArgs : EventArgs
     {
-        public CursorIndexChangedEventArgs(int cursorIndex)
+        public CursorIndexChangedEventArgs(int oldCursorIndex, int cursorIndex)
         {
             this.CursorIndex = cursorIndex;
         }

@@ -237,6 +237,7 @@ namespace PianoApp.ViewModels
         {
             // The private setter means only this class can change the artist, so bindings can only
             // read it.
+            get { return (Artist)GetValue(ArtistProperty); }
             private set { SetValue(ArtistProperty, value); }
         }
 

@@ -28,7 +28,7 @@ namespace PianoApp.ViewModels
             : base (pianoGame, audioEngine, midiController, midiRecorder, settings)
         {
             OnPropertyChanged ();
-            MidiController.MidiEventFromDeviceReceived += OnMidiEventFromDeviceReceived;
+            MidiController.MidiEventReceived += OnMidiEventFromDeviceReceived;
         }
 
         public void UpdateCursorDescription (string json)
@@ -146,12 +146,12 @@ namespace PianoApp.ViewModels
             var data2 = (uint) ev[1];
             var data3 = (uint) ev[2];
 
-            if ((data1 / 16) == (data2 / 64)) {
+            if ((data1 / 16) == (uint) TouchOnOffCodes.NoteOn || (data1 / 16) == (uint) TouchOnOffCodes.NoteOff) {
                 // The high nibble of the status byte gives the message kind; for example, 0x90 /
                 // 16 = 9.
                 switch ((int) e.MidiMessage[0]/16) {
                     case (int) TouchOnOffCodes.NoteOn:
-                        OnKeyPressed ((byte) e.MidiMessage[1], (byte) e.MidiMessage[2]);
+                        PressKey ((byte) e.MidiMessage[1], (byte) e.MidiMessage[2]);
                         break;
                     case (int) TouchOnOffCodes.NoteOff:
                         if (HighlightRange is {Start:var start,End:var end}) {
@@ -181,7 +181,7 @@ namespace PianoApp.ViewModels
                             }
                         }
 
-                        OnKeyReleased ((byte) ev[1]);
+                        ReleaseKey ((byte) ev[1]);
                         break;
                 }
             } else {

@@ -64,6 +64,11 @@ namespace PianoApp.ViewModels
             {
                 MessagingCenter.Send(this, ApplicationMessages.FilesOpenRequest, parameter);
             });
+
+            BuyProCommand = new Command(this.OnBuyProClicked);
+            BuyProMidiCommand = new Command(this.OnBuyProMidiClicked);
+            FirmwareUpdateCommand = new Command(this.OnFirmwareUpdateClicked);
+            FirmwareDownloadCommand = new Command(this.OnFirmwareDownloadClicked);
         }
 
         public bool IsMusicDeskVisible
@@ -148,11 +153,13 @@ namespace PianoApp.ViewModels
 
         public string SelectedInputDevice
         {
+            get => _selectedInputDevice;
             set => SetProperty(ref _selectedInputDevice, value, nameof(SelectedInputDevice));
         }
 
         public string SelectedOutputDevice
         {
+            get => _selectedOutputDevice;
             set => SetProperty(ref _selectedOutputDevice, value, nameof(SelectedOutputDevice));
         }
 
@@ -175,6 +182,7 @@ namespace PianoApp.ViewModels
 
         public string SelectedBank
         {
+            get => _selectedBank;
             set => SetProperty(ref _selectedBank, value, nameof(SelectedBank));
         }
 

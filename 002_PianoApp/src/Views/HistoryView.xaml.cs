@@ -4,6 +4,7 @@ using Xamarin.Forms;
 using Newtonsoft.Json;
 using PianoApp.Models;
 using PianoApp.Converters;
+using StatePageNamespace;
 
 namespace PianoApp.Views
 {

@@ -14,6 +14,7 @@ using GalaSoft.MvvmLight.Messaging;
 using Xamarin.Forms;
 using Xamarin.Essentials;
 using Newtonsoft.Json;
+using StatePageNamespace;
 
 namespace PianoApp.Views
 {

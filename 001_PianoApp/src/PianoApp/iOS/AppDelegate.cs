@@ -39,11 +39,27 @@ namespace PianoApp.iOS {
 			presenter.PresentViewController (alert, true, null);
 		}
 
+		public override bool FinishedLaunching (UIApplication app, NSDictionary options)
+		{
+			Forms.Init ();
+			Effects.Effects.Init ();
+			Bootstrap.Initialize ();
+
+			pianoApp = new App ();
+			LoadApplication (pianoApp);
+
+			Settings.Current.PropertyChanged += OnSettingsPropertyChanged;
+
+			EnableMultiTouch (Window.RootViewController.View);
+
+			return base.FinishedLaunching (app, options);
+		}
+
 		public override void DidEnterBackground(UIApplication application)
 		{
 			// Sleep is only forwarded once the shared app instance exists.
 			if (pianoApp != null)
-				pianoApp.OnSleep();
+				pianoApp.SendSleep();
 		}
 
 		public override void OnActivated (UIApplication application)
@@ -53,7 +69,7 @@ namespace PianoApp.iOS {
 			if (resumed)
 			{
 				if (pianoApp != null)
-					pianoApp.OnResume();
+					pianoApp.SendResume();
 			}
 			else
 				resumed = true;

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 
 using Foundation;
 using UIKit;
@@ -16,6 +17,7 @@ namespace PianoApp.iOS.Services
 
 		public event EventHandler SetupChanged;
 		public event EventHandler<MidiEventReceivedEventArgs> MidiEventReceived;
+		public event PropertyChangedEventHandler PropertyChanged;
 
 		bool midiOutputEnabled;
 
@@ -41,8 +43,21 @@ namespace PianoApp.iOS.Services
 		string outputSource;
 		public string OutputSource {
 			set {
+				outputSource = value;
+				// The output endpoint is the destination of that name; an unknown name leaves none,
+				// so nothing is sent.
+				endpoint = null;
+				for (int i = 0; i < MidiEndpoint.DestinationCount; i++) {
+					var dst = MidiEndpoint.GetDestination (i);
+					if (dst.Name == value)
+						endpoint = dst;
+				}
 			}
 		}
+
+		public string SelectedInputDevice { get; set; }
+		public string SelectedOutputDevice { get; set; }
+		public bool LightsControlEnabled { get; set; }
 
 		/// <summary>
 		/// The low nibble holds the channel, so these go out on channel 0, for example 0x90 | 0 =

@@ -139,6 +139,17 @@ namespace PianoApp.iOS.Services
 
         // Public Api
 
+        public Task<SKProduct[]> RequestProducts(params string[] productIds)
+        {
+            requestCompletionSource = new TaskCompletionSource<SKProduct[]>();
+
+            var request = new SKProductsRequest(new NSSet(productIds));
+            request.Delegate = this;
+            request.Start();
+
+            return requestCompletionSource.Task;
+        }
+
         public void RestoreTransactions()
         {
             purchaseCompletionSource?.TrySetResult(false);

@@ -1,0 +1,11 @@
+using System.Reflection;
+
+namespace Pleasing {
+	public partial class TweenProperty<T> {
+		readonly PropertyInfo _prop;
+
+		public TweenProperty(object obj, PropertyInfo prop) : base(obj) {
+			_prop = prop;
+		}
+	}
+}

@@ -1,0 +1,6 @@
+namespace PianoApp.Helpers
+{
+    public class Filter<T>
+    {
+    }
+}

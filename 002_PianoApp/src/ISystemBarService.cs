@@ -1,0 +1,7 @@
+namespace PianoApp
+{
+    public interface ISystemBarService
+    {
+        void Hide();
+    }
+}

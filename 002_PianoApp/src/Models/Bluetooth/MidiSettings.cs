@@ -1,0 +1,6 @@
+namespace PianoApp.Models.Bluetooth
+{
+    public class MidiSettings
+    {
+    }
+}

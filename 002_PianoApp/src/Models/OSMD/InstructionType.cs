@@ -1,0 +1,7 @@
+namespace PianoApp.Models.OSMD
+{
+    public enum InstructionType
+    {
+        DynamicDynamics,
+    }
+}

@@ -1,0 +1,7 @@
+namespace PianoApp.Models.OSMD
+{
+    public class OSMDCursor
+    {
+        public double NormalizedTimeStamp { get; set; }
+    }
+}

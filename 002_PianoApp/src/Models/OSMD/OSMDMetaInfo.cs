@@ -1,0 +1,7 @@
+namespace PianoApp.Models.OSMD
+{
+    public class OSMDMetaInfo
+    {
+        public int Divisions { get; set; }
+    }
+}

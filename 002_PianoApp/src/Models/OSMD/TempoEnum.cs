@@ -1,0 +1,6 @@
+namespace PianoApp.Models.OSMD
+{
+    public enum TempoEnum
+    {
+    }
+}

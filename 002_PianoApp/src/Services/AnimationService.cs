@@ -1,0 +1,10 @@
+namespace PianoApp.Services
+{
+    public static class AnimationService
+    {
+        /// <summary>
+        /// Milliseconds between two animation steps.
+        /// </summary>
+        public const int Interval = 16;
+    }
+}

@@ -1,0 +1,6 @@
+namespace PianoApp.Services
+{
+    public interface ILocationFetcher
+    {
+    }
+}

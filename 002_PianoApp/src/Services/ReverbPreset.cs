@@ -1,0 +1,7 @@
+namespace PianoApp.Services
+{
+    public enum ReverbPreset
+    {
+        Simple
+    }
+}

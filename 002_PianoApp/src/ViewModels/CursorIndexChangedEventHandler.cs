@@ -1,0 +1,4 @@
+namespace PianoApp.ViewModels
+{
+    public delegate void CursorIndexChangedEventHandler(object sender, CursorIndexChangedEventArgs e);
+}

@@ -1,0 +1,10 @@
+namespace VisualPiano.Services
+{
+    public interface IAudioService
+    {
+    }
+
+    public class AudioService : IAudioService
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace VisualPiano.Services
+{
+    public interface IResourceService
+    {
+    }
+
+    public class ResourceService : IResourceService
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace VisualPiano.Services
+{
+    public interface ISfzMidiController
+    {
+    }
+
+    public class SfzMidiController : ISfzMidiController
+    {
+    }
+}
