@@ -36,17 +36,18 @@ namespace Xamarin.Forms
 		/// <summary>Keeps Application.Properties as saved (on sleep) for the run.</summary>
 		class Deserializer : IDeserializer
 		{
+			static readonly object gate = new object ();
 			static IDictionary<string, object> saved = new Dictionary<string, object> ();
 
 			public Task<IDictionary<string, object>> DeserializePropertiesAsync ()
 			{
-				lock (typeof (Deserializer))
+				lock (gate)
 					return Task.FromResult<IDictionary<string, object>> (new Dictionary<string, object> (saved));
 			}
 
 			public Task SerializePropertiesAsync (IDictionary<string, object> properties)
 			{
-				lock (typeof (Deserializer))
+				lock (gate)
 					saved = new Dictionary<string, object> (properties);
 				return Task.CompletedTask;
 			}

@@ -44,12 +44,12 @@ namespace PianoApp.Tests
             var before = Storage.ValidTracks.ToList();
 
             // No file result: nothing is added or saved.
-            Messenger.Default.Send(new ImportFileMessage("import", null) { ImportType = ImportType.File });
+            Messenger.Default.Send(new ImportFileMessage("import", _ => { }) { ImportType = ImportType.File });
             Assert.Equal(before, Storage.ValidTracks);
             Assert.False(Directory.Exists(Path.Combine(data, "tracks")));
 
             var track = Music.TrackFromFilePath(midi);
-            Messenger.Default.Send(new ImportFileMessage("import", null)
+            Messenger.Default.Send(new ImportFileMessage("import", _ => { })
             {
                 ImportType = ImportType.File,
                 FileResult = new FileResult { MIDIFileResult = new MIDIFileResult { FilePath = midi, Track = track } }

@@ -51,6 +51,8 @@ namespace PianoApp.Tests
             Assert.Equal(RecorderState.Paused, recorder.State);
 
             recorder.Record();
+            Thread.Sleep(20);
+            Assert.True(recorder.Time > frozen);
             recorder.Sostenuto(127);
             Assert.Equal(RecorderState.Recording, recorder.State);
             Assert.Equal((176, 66, 127), ((int)recorder.Events.Single().Event.StatusByte, (int)recorder.Events[0].Event.Msb, (int)recorder.Events[0].Event.Lsb));

@@ -12,31 +12,38 @@ namespace PianoApp.Tests
     {
         const string Pro = PurchaseManager.Professional_InAppProductId;
 
+        /// <summary>Writes each event of the shared manager as a line until the returned action unsubscribes.</summary>
+        static Action Watch(List<string> events)
+        {
+            var manager = PurchaseManager.SharedManager;
+            EventHandler purchased = (s, e) => events.Add("Purchased " + ((PurchaseEventArgs)e).ProductId + " " + ((PurchaseEventArgs)e).TransactionId);
+            EventHandler restored = (s, e) => events.Add("Restored " + ((PurchaseEventArgs)e).ProductId);
+            EventHandler failed = (s, e) => events.Add("Failed " + ((PurchaseErrorEventArgs)e).Message);
+            manager.Purchased += purchased;
+            manager.Restored += restored;
+            manager.Failed += failed;
+            return () => { manager.Purchased -= purchased; manager.Restored -= restored; manager.Failed -= failed; };
+        }
+
         [Fact]
         public void FreshRun_IsUnpaid_AndRestoringFindsNothing()
         {
             var manager = PurchaseManager.SharedManager;
-            var events = 0;
-            EventHandler count = (s, e) => events++;
-            manager.Purchased += count;
-            manager.Restored += count;
-            manager.Failed += count;
+            var events = new List<string>();
+            var unwatch = Watch(events);
             manager.StartObserving();
             try
             {
                 Assert.False(manager.CanMakePayments);
                 Assert.False(manager.IsProfessional);
-
                 manager.RestoreTransactions();
-                Assert.Equal(0, events);
+                Assert.Empty(events);
                 Assert.False(manager.IsProfessional);
             }
             finally
             {
                 manager.StopObserving();
-                manager.Purchased -= count;
-                manager.Restored -= count;
-                manager.Failed -= count;
+                unwatch();
             }
         }
 
@@ -45,37 +52,24 @@ namespace PianoApp.Tests
         {
             var manager = PurchaseManager.SharedManager;
             var date = new DateTime(2024, 3, 1, 12, 0, 0);
-            var purchased = new List<PurchaseEventArgs>();
-            var restored = new List<PurchaseEventArgs>();
-            var failed = new List<string>();
-            EventHandler onPurchased = (s, e) => purchased.Add((PurchaseEventArgs)e);
-            EventHandler onRestored = (s, e) => restored.Add((PurchaseEventArgs)e);
-            EventHandler onFailed = (s, e) => failed.Add(((PurchaseErrorEventArgs)e).Message);
-            manager.Purchased += onPurchased;
-            manager.Restored += onRestored;
-            manager.Failed += onFailed;
+            var events = new List<string>();
+            var unwatch = Watch(events);
             try
             {
                 manager.UpdatedTransactions(SKPaymentQueue.DefaultQueue, new[] {
                     new SKPaymentTransaction(SKPaymentTransactionState.Purchased, Pro, date) });
                 Assert.True(manager.IsProfessional);
-                var bought = Assert.Single(purchased);
-                Assert.Equal((Pro, date.ToString()), (bought.ProductId, bought.TransactionId));
 
                 manager.UpdatedTransactions(SKPaymentQueue.DefaultQueue, new[] {
                     new SKPaymentTransaction(SKPaymentTransactionState.Restored, Pro, date),
                     new SKPaymentTransaction(SKPaymentTransactionState.Failed, Pro, date, new NSError("SKErrorDomain", (long)SKError.PaymentCancelled)),
                     new SKPaymentTransaction(SKPaymentTransactionState.Failed, Pro, date, new NSError("SKErrorDomain", 99)) });
-                Assert.Equal(Pro, Assert.Single(restored).ProductId);
-                Assert.Equal(new[] { "Purchase cancelled", "Unknown" }, failed);
-                Assert.Single(purchased);
+                Assert.Equal(new[] { "Purchased " + Pro + " " + date, "Restored " + Pro, "Failed Purchase cancelled", "Failed Unknown" }, events);
             }
             finally
             {
                 NSUserDefaults.StandardUserDefaults.SetBool(false, Pro);
-                manager.Purchased -= onPurchased;
-                manager.Restored -= onRestored;
-                manager.Failed -= onFailed;
+                unwatch();
             }
         }
     }

@@ -66,10 +66,10 @@ namespace PianoApp.Tests
 
             // Buying: the store answers no price for the product, so the handler ends without a payment.
             var queued = SKPaymentQueue.DefaultQueue.Transactions.Length;
-            var context = new HandlerContext();
+            var (context, previous) = (new HandlerContext(), SynchronizationContext.Current);
             SynchronizationContext.SetSynchronizationContext(context);
             try { vm.BuyProCommand.Execute(null); }
-            finally { SynchronizationContext.SetSynchronizationContext(null); }
+            finally { SynchronizationContext.SetSynchronizationContext(previous); }
             Assert.True(context.Completed.Wait(TimeSpan.FromSeconds(10)));
             Assert.Null(context.Error);
             Assert.Equal(queued, SKPaymentQueue.DefaultQueue.Transactions.Length);

@@ -112,7 +112,9 @@ namespace PianoApp.Services
 
         public void Record()
         {
-            this.startTime = (new DateTime?(DateTime.Now - ((!this.pauseTime.HasValue) ? TimeSpan.Zero : (DateTime.Now - this.pauseTime.Value))));
+            // Resuming keeps the time recorded before the pause, so the clock goes on from there.
+            this.startTime = (new DateTime?(DateTime.Now - ((!this.pauseTime.HasValue) ? TimeSpan.Zero : (this.pauseTime.Value - this.startTime.Value))));
+            this.pauseTime = null;
             this.State = RecorderState.Recording;
         }
 

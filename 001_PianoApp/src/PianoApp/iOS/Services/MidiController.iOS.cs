@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Runtime.CompilerServices;
 
 using Foundation;
 using UIKit;
@@ -9,6 +10,7 @@ using AVFoundation;
 using CoreAudioKit;
 using AudioToolbox;
 
+using PianoApp.Helpers;
 using PianoApp.Services;
 
 namespace PianoApp.iOS.Services
@@ -55,9 +57,20 @@ namespace PianoApp.iOS.Services
 			}
 		}
 
-		public string SelectedInputDevice { get; set; }
-		public string SelectedOutputDevice { get; set; }
+		string selectedInputDevice;
+		public string SelectedInputDevice {
+			get => selectedInputDevice;
+			set => SetProperty (ref selectedInputDevice, value);
+		}
+		string selectedOutputDevice;
+		public string SelectedOutputDevice {
+			get => selectedOutputDevice;
+			set => SetProperty (ref selectedOutputDevice, value);
+		}
 		public bool LightsControlEnabled { get; set; }
+
+		bool SetProperty<T> (ref T field, T value, [CallerMemberName] string propertyName = null)
+			=> Bindable.SetProperty (ref field, value, () => PropertyChanged?.Invoke (this, new PropertyChangedEventArgs (propertyName)), null);
 
 		/// <summary>
 		/// The low nibble holds the channel, so these go out on channel 0, for example 0x90 | 0 =
