@@ -15,11 +15,7 @@ namespace PianoApp.Services
         private const int Keys = 88;
 
         public static void RenderMidiTrack(SKCanvas canvas, IEnumerable<MidiNote> notes, float width, float height, SKPaint paint)
-        {
-            var end = End(notes);
-            foreach (var note in notes)
-                canvas.DrawRect(NoteRect(note, end, width, height), paint);
-        }
+            => RenderChordTrack(canvas, notes.Select(note => (note, paint)), width, height);
 
         public static void RenderChordTrack(SKCanvas canvas, IEnumerable<(MidiNote Note, SKPaint Paint)> notes, float width, float height)
         {

@@ -1,8 +1,7 @@
 using System.Collections.ObjectModel;
 using System.IO;
-using PianoApp;
 using PianoApp.Models;
-using Xamarin.Forms;
+using PianoApp.ViewModels;
 
 namespace StatePageNamespace
 {
@@ -39,8 +38,8 @@ namespace StatePageNamespace
         /// </summary>
         public static void SaveTrack(string path)
         {
-            var folder = Directory.CreateDirectory(Path.Combine(DependencyService.Get<IPersistentStorageService>().GetRootPath(), "tracks"));
-            var target = Path.Combine(folder.FullName, Path.GetFileName(path));
+            var target = Path.GetFullPath(PathsVM.LocalPath(Path.GetFileName(path)));
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
 
             if (Path.GetFullPath(path) != target)
                 File.Copy(path, target, true);

@@ -1,7 +1,7 @@
 using System.IO;
 using System.Threading.Tasks;
 using Plugin.FilePicker.Abstractions;
-using Xamarin.Forms;
+using PianoApp.ViewModels;
 
 [assembly: Xamarin.Forms.Dependency (typeof (PianoApp.iOS.Services.SimpleAudioFileConverter))]
 
@@ -13,8 +13,9 @@ namespace PianoApp.iOS.Services {
 	public class SimpleAudioFileConverter : ISimpleAudioFileConverter {
 		public Task Load (FileData file)
 		{
-			var folder = Directory.CreateDirectory (Path.Combine (DependencyService.Get<IPersistentStorageService> ().GetRootPath (), "tracks"));
-			File.WriteAllBytes (Path.Combine (folder.FullName, file.FileName), file.DataArray);
+			var target = PathsVM.LocalPath (file.FileName);
+			Directory.CreateDirectory (Path.GetDirectoryName (target));
+			File.WriteAllBytes (target, file.DataArray);
 			return Task.CompletedTask;
 		}
 	}
