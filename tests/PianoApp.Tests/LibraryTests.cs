@@ -159,11 +159,12 @@ namespace PianoApp.Tests
             var tracksView = new TracksView();
             var rows = tracksView.FindByName<ListView>("List");
             rows.ItemsSource = new[] { track };
-            rows.BindingContext = track;
+            tracksView.BindingContext = track;
             tracksView.SelectedTrack = track;
             Assert.Same(track, rows.SelectedItem);
             tracksView.ReleaseTracks();
             Assert.Null(rows.BindingContext);
+            Assert.Same(track, tracksView.BindingContext);
         }
     }
 }

@@ -12,25 +12,28 @@ namespace PianoApp.Tests
 {
     public class MidiServiceTests
     {
-        // Track 0: tempo 120 bpm, four eighth notes (250 ms each), tempo 60 bpm at 1 s, two more
-        // eighths (500 ms each), ending at 2 s. Track 1, a response track: two notes to 2 s.
-        static MemoryStream TwoTrackFile()
+        // Track 0: its name, tempo 120 bpm, a chord of 48 and 55 held to 1.5 s, four eighth notes
+        // (250 ms each), tempo 60 bpm at 1 s, two more eighths (500 ms each), ending at 2 s.
+        // Track 1, a response track: two notes, the second one running to lastTick.
+        static MemoryStream TwoTrackFile(int lastTick = 1440)
         {
-            var tracks = new[] { new List<MidiEvent> { new TempoEvent(500000, 0), new TempoEvent(1000000, 960) }, new List<MidiEvent>() };
+            var tracks = new[] { new List<MidiEvent> { new TextEvent("Piano", MetaEventType.SequenceTrackName, 0), new TempoEvent(500000, 0), new TempoEvent(1000000, 960) }, new List<MidiEvent>() };
             void Note(int track, long time, int key, int length)
             {
                 var on = new NoteOnEvent(time, 1, key, 80, length);
                 tracks[track].Add(on);
                 tracks[track].Add(on.OffEvent);
             }
+            Note(0, 0, 48, 1200);
+            Note(0, 0, 55, 1200);
             int[] keys = { 60, 62, 64, 65, 67, 69 };
             for (int i = 0; i < keys.Length; i++)
                 Note(0, i * 240, keys[i], 240);
             Note(1, 0, 48, 960);
-            Note(1, 960, 50, 480);
+            Note(1, 960, 50, lastTick - 960);
             var events = new MidiEventCollection(1, 480);
             foreach (var track in tracks)
-                events.AddTrack(track).Add(new MetaEvent(MetaEventType.EndTrack, 0, 1440));
+                events.AddTrack(track).Add(new MetaEvent(MetaEventType.EndTrack, 0, lastTick));
             events.PrepareForExport();
             var path = Path.GetTempFileName();
             MidiFile.Export(path, events);
@@ -45,11 +48,13 @@ namespace PianoApp.Tests
             var service = new MidiService(null);
             Assert.True(await service.LoadFile(TwoTrackFile()));
 
-            Assert.Equal(new[] { (0, 60, 250, 0), (0, 48, 1000, 1), (250, 62, 250, 0), (500, 64, 250, 0), (750, 65, 250, 0), (1000, 67, 500, 0), (1000, 50, 1000, 1), (1500, 69, 500, 0) },
+            Assert.Equal(new[] { (0, 48, 1500, 0), (0, 55, 1500, 0), (0, 60, 250, 0), (0, 48, 1000, 1), (250, 62, 250, 0), (500, 64, 250, 0), (750, 65, 250, 0), (1000, 67, 500, 0), (1000, 50, 1000, 1), (1500, 69, 500, 0) },
                 service.Notes.Select(n => (n.Time, (int)n.Note, (int)n.Length, (int)n.Track)));
             Assert.Equal(TimeSpan.FromSeconds(2), service.Duration);
             Assert.Equal(2, service.Music.Tracks.Count);
             Assert.Equal(service.Music.Tracks.Sum(t => t.Messages.Count), service.Messages.Count);
+            Assert.True(await service.LoadFile(TwoTrackFile(115680)));
+            Assert.Equal(TimeSpan.FromMinutes(4), service.Duration);
 
             var text = new MemoryStream(Encoding.UTF8.GetBytes("not a MIDI file, just some text\n"));
             Assert.False(await service.LoadFile(text));
@@ -70,13 +75,12 @@ namespace PianoApp.Tests
                 await Task.Delay(10);
             Assert.False(service.IsPlaying);
 
-            // Only track 0's notes, on then off for each key, at rising positions that follow the
-            // time (the last one, at 2 s, comes after at least 1.9 s).
-            Assert.Equal(new[] { 60, 60, 62, 62, 64, 64, 65, 65, 67, 67, 69, 69 }, received.Select(e => (int)e.Message.Event.Msb));
+            // Every note message of track 0 in order (+ on, - off), through both tempo changes, at
+            // positions within 15% of their time in the file past the first 500 ms.
+            Assert.Equal("48+ 55+ 60+ 60- 62+ 62- 64+ 64- 65+ 65- 67+ 48- 55- 67- 69+ 69-",
+                string.Join(" ", received.Select(e => e.Message.Event.Msb + ((e.Message.Event.StatusByte & 0xF0) == 0x90 ? "+" : "-"))));
             Assert.All(received, e => Assert.Equal(0, e.Message.Event.Track));
-            Assert.Equal(Enumerable.Range(0, 12).Select(i => i % 2 == 0 ? 0x90 : 0x80), received.Select(e => e.Message.Event.StatusByte & 0xF0));
-            Assert.Equal(received.Select(e => e.Position).OrderBy(p => p), received.Select(e => e.Position));
-            Assert.True(received.Last().Position >= TimeSpan.FromSeconds(1.9), received.Last().Position.ToString());
+            Assert.All(received.Where(e => e.Message.DeltaTime > 500), e => Assert.InRange(e.Position.TotalMilliseconds, e.Message.DeltaTime * 0.85, e.Message.DeltaTime * 1.15));
 
             // Paused midway: the messages stop and the position stays.
             received.Clear();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Threading;
+using CommonServiceLocator;
 using PianoApp.Helpers;
 using PianoApp.iOS.Services;
 using PianoApp.Models.Bluetooth;
@@ -16,11 +17,9 @@ namespace PianoApp.Tests
 {
     public class SettingsViewModelTests
     {
-        static SettingsViewModel Create(out Settings settings, out MidiController controller, out List<string> changed)
+        static SettingsViewModel Create(ISettings settings, IMidiController controller, out List<string> changed)
         {
-            TestApp.EnsureForms();
-            Environment.SetEnvironmentVariable("PIANOAPP_DATA", Path.Combine(Path.GetTempPath(), "pianoapp-vm-" + Guid.NewGuid().ToString("N")));
-            var vm = new SettingsViewModel(settings = new Settings(), controller = new MidiController());
+            var vm = new SettingsViewModel(settings, controller);
             var names = changed = new List<string>();
             vm.PropertyChanged += (s, e) => names.Add(e.PropertyName);
             return vm;
@@ -32,7 +31,10 @@ namespace PianoApp.Tests
         [Fact]
         public void Commands_Onboarding_Requests_FileRemoved_PageEvents_BuyPro()
         {
-            var vm = Create(out var settings, out _, out var changed);
+            TestApp.EnsureForms();
+            Environment.SetEnvironmentVariable("PIANOAPP_DATA", Path.Combine(Path.GetTempPath(), "pianoapp-vm-" + Guid.NewGuid().ToString("N")));
+            var settings = new Settings();
+            var vm = Create(settings, new MidiController(), out var changed);
             vm.HideOnboardingCommand.Execute("3600");
             Assert.InRange(settings.ShowOnboardingUntil, DateTime.Now.AddSeconds(3590), DateTime.Now.AddSeconds(3600));
             Assert.False(vm.ShowOnboarding);
@@ -78,10 +80,10 @@ namespace PianoApp.Tests
         [Fact]
         public void FollowsBankAndDevices_LightIndexAndMidiSettingsRules()
         {
-            var vm = Create(out var settings, out var controller, out var changed);
-            // Settings' own setters raise nothing, so the change is announced as a notifier would.
-            settings.SelectedBank = "Grand";
-            Call(settings, typeof(BindableObject), "OnPropertyChanged", nameof(settings.SelectedBank));
+            TestApp.Launch();
+            var controller = (MidiController)ServiceLocator.Current.GetInstance<IMidiController>();
+            var vm = Create(ServiceLocator.Current.GetInstance<ISettings>(), controller, out var changed);
+            Settings.Current.SelectedBank = "Grand";
             controller.SelectedInputDevice = "In 1";
             controller.SelectedOutputDevice = "Out 1";
             Assert.Equal(("Grand", "In 1", "Out 1"), (vm.SelectedBank, vm.SelectedInputDevice, vm.SelectedOutputDevice));

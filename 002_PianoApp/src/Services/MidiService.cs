@@ -129,7 +129,7 @@ namespace PianoApp.Services
                 // wait for the last response message.
                 var lastTime = Messages.Last().DeltaTime;
                 var lastResponse = Messages.FirstOrDefault(m => m.DeltaTime == lastTime && IsResponseTrack(m.Event.Track));
-                Duration = TimeSpan.FromTicks((int)DeltaTimeSpec.ConvertDeltaTimeToTicks(lastResponse.DeltaTime));
+                Duration = TimeSpan.FromTicks((long)DeltaTimeSpec.ConvertDeltaTimeToTicks(lastResponse.DeltaTime));
             }
 
             return true;
@@ -153,7 +153,7 @@ namespace PianoApp.Services
             // First() throws InvalidOperationException when no non-response track has messages.
             var events = Music.Tracks.Where(t => !IsResponseTrack(t.Number)).SelectMany(t => t.Messages);
             MidiMessage lastMsg = events.First();
-            TimeSpan currentTime = TimeSpan.FromTicks((int)DeltaTimeSpec.ConvertDeltaTimeToTicks(lastMsg.DeltaTime));
+            TimeSpan currentTime = TimeSpan.FromTicks((long)DeltaTimeSpec.ConvertDeltaTimeToTicks(lastMsg.DeltaTime));
             playTask = Task.Factory.StartNew(() =>
             {
                 var resetEvent = new ManualResetEvent(false);
@@ -183,8 +183,9 @@ namespace PianoApp.Services
                                     {
                                         case MetaEventType.SetTempo:
                                             // Meta events are handled here and are never passed to
-                                            // OnMessageReceived from this loop.
-                                            timeManager.Tempo = (double)currentTime.Ticks / ticks;
+                                            // OnMessageReceived from this loop. Message times
+                                            // already include the tempo changes, so the clock
+                                            // keeps its rate.
                                             System.Diagnostics.Debug.WriteLine("Updated tempo: " + timeManager.Tempo);
                                             break;
                                     }
@@ -201,12 +202,12 @@ namespace PianoApp.Services
                             }
 
                             lastMsg = msg;
-                            currentTime = TimeSpan.FromTicks((int)DeltaTimeSpec.ConvertDeltaTimeToTicks(lastMsg.DeltaTime));
+                            currentTime = TimeSpan.FromTicks((long)DeltaTimeSpec.ConvertDeltaTimeToTicks(lastMsg.DeltaTime));
                         }
                         try
                         {
                             timeManager.Tempo = 0;
-                            timeManager.Time = TimeSpan.FromTicks((int)DeltaTimeSpec.ConvertDeltaTimeToTicks(lastMsg.DeltaTime));
+                            timeManager.Time = TimeSpan.FromTicks((long)DeltaTimeSpec.ConvertDeltaTimeToTicks(lastMsg.DeltaTime));
 
                             System.Diagnostics.Debug.WriteLine("MIDI seq completed.");
                             // After 5 seconds, setting Complete ends the wait loop below. The

@@ -363,6 +363,7 @@ namespace PianoApp.Services
 
                 _selectedBank = value;
                 Preferences.Set(nameof(SelectedBank), Serializer.Serialize(value));
+                OnPropertyChanged();
             }
         }
     }

@@ -44,6 +44,7 @@ namespace PianoApp.iOS {
 			Forms.Init ();
 			Effects.Effects.Init ();
 			Bootstrap.Initialize ();
+			Services.PurchaseManager.SharedManager.StartObserving ();
 
 			pianoApp = new App ();
 			LoadApplication (pianoApp);
