@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using CoreMidi;
+using Foundation;
 using PianoApp.iOS.Services;
 using Xunit;
 
@@ -25,6 +26,8 @@ namespace PianoApp.Tests
                     engine.NoteOff(60, 0);
                     engine.MuteAll();
                 }
+                // A disposed engine no longer follows the app's activations.
+                NSNotificationCenter.DefaultCenter.PostNotificationName(UIKit.UIApplication.DidBecomeActiveNotification);
             }
             finally
             {

@@ -133,6 +133,11 @@ namespace PianoApp.Tests
             var favorite = new FavoriteViewCell();
             Assert.Equal(1, Paints(track, () => track.IsSelected = true));
             Assert.Equal(1, Paints(favorite, () => favorite.SelectedItemBackgroundColor = Color.Blue));
+
+            // A context given to a cell reaches its canvas.
+            track.BindingContext = favorite.BindingContext = new Track();
+            Assert.Same(track.BindingContext, track.View.BindingContext);
+            Assert.Same(favorite.BindingContext, favorite.View.BindingContext);
         }
     }
 }

@@ -14,8 +14,9 @@ namespace PianoApp.Tests
     {
         // Track 0: its name, tempo 120 bpm, a chord of 48 and 55 held to 1.5 s, four eighth notes
         // (250 ms each), tempo 60 bpm at 1 s, two more eighths (500 ms each), ending at 2 s.
-        // Track 1, a response track: two notes, the second one running to lastTick.
-        static MemoryStream TwoTrackFile(int lastTick = 1440)
+        // Track 1, a response track: two notes, the second one running to lastTick; left out when
+        // trackCount is 1.
+        static MemoryStream TwoTrackFile(int lastTick = 1440, int trackCount = 2)
         {
             var tracks = new[] { new List<MidiEvent> { new TextEvent("Piano", MetaEventType.SequenceTrackName, 0), new TempoEvent(500000, 0), new TempoEvent(1000000, 960) }, new List<MidiEvent>() };
             void Note(int track, long time, int key, int length)
@@ -32,7 +33,7 @@ namespace PianoApp.Tests
             Note(1, 0, 48, 960);
             Note(1, 960, 50, lastTick - 960);
             var events = new MidiEventCollection(1, 480);
-            foreach (var track in tracks)
+            foreach (var track in tracks.Take(trackCount))
                 events.AddTrack(track).Add(new MetaEvent(MetaEventType.EndTrack, 0, lastTick));
             events.PrepareForExport();
             var path = Path.GetTempFileName();
@@ -55,6 +56,8 @@ namespace PianoApp.Tests
             Assert.Equal(service.Music.Tracks.Sum(t => t.Messages.Count), service.Messages.Count);
             Assert.True(await service.LoadFile(TwoTrackFile(115680)));
             Assert.Equal(TimeSpan.FromMinutes(4), service.Duration);
+            Assert.True(await service.LoadFile(TwoTrackFile(trackCount: 1)));
+            Assert.Equal(TimeSpan.FromSeconds(2), service.Duration);
 
             var text = new MemoryStream(Encoding.UTF8.GetBytes("not a MIDI file, just some text\n"));
             Assert.False(await service.LoadFile(text));
@@ -67,6 +70,8 @@ namespace PianoApp.Tests
             await service.LoadFile(TwoTrackFile());
             var received = new List<MessageReceivedEventArgs>();
             service.MessageReceived += (s, e) => { lock (received) received.Add(e); };
+            const string allNotes = "48+ 55+ 60+ 60- 62+ 62- 64+ 64- 65+ 65- 67+ 48- 55- 67- 69+ 69-";
+            string Notes() => string.Join(" ", received.Select(e => e.Message.Event.Msb + ((e.Message.Event.StatusByte & 0xF0) == 0x90 ? "+" : "-")));
 
             var play = service.TogglePlay();
             Assert.Same(play, await Task.WhenAny(play, Task.Delay(15000)));
@@ -77,8 +82,7 @@ namespace PianoApp.Tests
 
             // Every note message of track 0 in order (+ on, - off), through both tempo changes, at
             // positions within 15% of their time in the file past the first 500 ms.
-            Assert.Equal("48+ 55+ 60+ 60- 62+ 62- 64+ 64- 65+ 65- 67+ 48- 55- 67- 69+ 69-",
-                string.Join(" ", received.Select(e => e.Message.Event.Msb + ((e.Message.Event.StatusByte & 0xF0) == 0x90 ? "+" : "-"))));
+            Assert.Equal(allNotes, Notes());
             Assert.All(received, e => Assert.Equal(0, e.Message.Event.Track));
             Assert.All(received.Where(e => e.Message.DeltaTime > 500), e => Assert.InRange(e.Position.TotalMilliseconds, e.Message.DeltaTime * 0.85, e.Message.DeltaTime * 1.15));
 
@@ -95,6 +99,14 @@ namespace PianoApp.Tests
             Assert.Equal(count, received.Count);
             Assert.Equal(position, service.Position);
             Assert.True(position > TimeSpan.Zero);
+
+            // Resumed after a few seconds: play goes on after the last message sent, to the end,
+            // and the paused play's own ending doesn't stop it.
+            await Task.Delay(3600);
+            _ = service.TogglePlay();
+            for (int i = 0; i < 300 && received.Count < 16; i++)
+                await Task.Delay(10);
+            Assert.Equal(allNotes, Notes());
         }
     }
 }

@@ -233,7 +233,7 @@ namespace PianoApp.Controls
             // Clears to transparent so the previous frame does not show through.
             canvas.Clear();
 
-            var paint = new SKPaint
+            using var paint = new SKPaint
             {
                 Style = SKPaintStyle.Stroke,
                 Color = Color.ToSKColor(),

@@ -163,7 +163,7 @@ namespace PianoApp.Services
             if (_settings.IsBluetooth && (_midiPlayer.MidiPlayer.Status == Midi.MidiPlayerStatus.Forward || _midiPlayer.MidiPlayer.Status == Midi.MidiPlayerStatus.Rewind))
                 return;
 
-            IsPlaying = _midiPlayer.MidiPlayer.Status == Midi.MidiPlayerStatus.Forward;
+            IsPlaying = _midiPlayer.MidiPlayer.Status == Midi.MidiPlayerStatus.Forward || _midiPlayer.MidiPlayer.Status == Midi.MidiPlayerStatus.Rewind;
 
             if (_settings.IsBluetooth && IsPlaying)
                 _midiPlayer.MidiPlayer.PianoInfo = _pianoInfo;
@@ -223,7 +223,7 @@ namespace PianoApp.Services
                     if (BitConverter.IsLittleEndian)
                         Array.Reverse(buffer);
 
-                    _obdemexControl?.WriteUmp(header, new byte[] { message, 0x00, buffer[0], buffer[1] });
+                    _obdemexControl?.WriteUmp(header, new byte[] { message, 0x00, buffer[2], buffer[3] });
                 }
 
                 // With visualization off, a count-in is announced. After 100 ms the

@@ -113,6 +113,8 @@ namespace PianoApp.Services
 
         public async Task<bool> LoadFile(Stream stream)
         {
+            // A new file plays from its start, not from where a paused one stopped.
+            position = TimeSpan.Zero;
             Notes = await DeserializeNotes(stream);
             Music = await DeserializeMidi(stream);
 
@@ -122,14 +124,14 @@ namespace PianoApp.Services
             if (Messages.Count > 0)
             {
                 // First estimate from the last message's absolute time. It is replaced below by
-                // the time of the first response-track message at that same time.
+                // the time of the first response-track message at that same time, when there is one.
                 Duration = TimeSpan.FromTicks((long)DeltaTimeSpec.ConvertDeltaTimeToTicks(Messages.Last().DeltaTime));
                 System.Diagnostics.Debug.WriteLine("Duration: " + Duration);
 
                 // wait for the last response message.
                 var lastTime = Messages.Last().DeltaTime;
                 var lastResponse = Messages.FirstOrDefault(m => m.DeltaTime == lastTime && IsResponseTrack(m.Event.Track));
-                Duration = TimeSpan.FromTicks((long)DeltaTimeSpec.ConvertDeltaTimeToTicks(lastResponse.DeltaTime));
+                Duration = TimeSpan.FromTicks((long)DeltaTimeSpec.ConvertDeltaTimeToTicks(lastResponse?.DeltaTime ?? lastTime));
             }
 
             return true;
@@ -148,15 +150,18 @@ namespace PianoApp.Services
         async Task<bool> Play()
         {
             IsPlaying = true;
-            startTime = lastUpdate = DateTime.UtcNow;
+            // After a pause startTime is MinValue and position is where it stopped, so play goes
+            // on after the last message before it; any other play starts from the first message.
+            var resume = startTime == DateTime.MinValue ? position : TimeSpan.Zero;
+            var started = startTime = lastUpdate = DateTime.UtcNow;
 
             // First() throws InvalidOperationException when no non-response track has messages.
             var events = Music.Tracks.Where(t => !IsResponseTrack(t.Number)).SelectMany(t => t.Messages);
-            MidiMessage lastMsg = events.First();
+            MidiMessage lastMsg = events.TakeWhile(m => resume > TimeSpan.Zero && DeltaTimeSpec.ConvertDeltaTimeToTicks(m.DeltaTime) <= resume.Ticks).LastOrDefault() ?? events.First();
             TimeSpan currentTime = TimeSpan.FromTicks((long)DeltaTimeSpec.ConvertDeltaTimeToTicks(lastMsg.DeltaTime));
             playTask = Task.Factory.StartNew(() =>
             {
-                var resetEvent = new ManualResetEvent(false);
+                using var resetEvent = new ManualResetEvent(false);
 
                 TempTimeManager timeManager = null;
                 timeManager = new TempTimeManager((double)currentTime.Ticks / DeltaTimeSpec.ConvertDeltaTimeToTicks(TimeSpan.TicksPerSecond))
@@ -211,13 +216,15 @@ namespace PianoApp.Services
 
                             System.Diagnostics.Debug.WriteLine("MIDI seq completed.");
                             // After 5 seconds, setting Complete ends the wait loop below. The
-                            // timers are then disposed and IsPlaying is cleared.
+                            // timers are then disposed, and IsPlaying is cleared unless a pause or
+                            // another play has come since.
                             Task.Factory.StartNew(async () => await Task.Delay(5000).ContinueWith(_ =>
                             {
                                 timeManager.Complete = true;
                                 timeManager.Dispose();
                                 timeManager.Timer.Dispose();
-                                IsPlaying = false;
+                                if (startTime == started)
+                                    IsPlaying = false;
                             }));
                         }
                         catch (Exception ex)

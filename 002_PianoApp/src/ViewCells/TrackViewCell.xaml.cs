@@ -48,6 +48,7 @@ namespace PianoApp.ViewCells
 
         protected override void OnBindingContextChanged()
         {
+            base.OnBindingContextChanged();
         }
         
         private void OnPaintSurface(object sender, SKPaintSurfaceEventArgs e)

@@ -31,6 +31,7 @@ namespace PianoApp.Views
 
         protected override void OnBindingContextChanged()
         {
+            base.OnBindingContextChanged();
             if (BindingContext is Track track)
                 track.PropertyChanged += (s, e) =>
                 {
@@ -62,7 +63,8 @@ namespace PianoApp.Views
                 var x = (float)(position.Ticks * e.Info.Height / (project.ChordTime.Ticks * 2));
                 // The playhead is drawn only while Position is before EndPoint.
                 if ((position - project.EndPoint).Ticks < 0)
-                    canvas.DrawLine(x, 0, x, e.Info.Height, new SKPaint { Color = SKColors.DarkRed, StrokeWidth = e.Info.Height * 0.01f });
+                    using (var line = new SKPaint { Color = SKColors.DarkRed, StrokeWidth = e.Info.Height * 0.01f })
+                        canvas.DrawLine(x, 0, x, e.Info.Height, line);
             }
         }
     }

@@ -62,6 +62,10 @@ namespace AVFoundation
 
 		public bool Running { get; private set; }
 
+		bool disposed;
+
+		protected override void Dispose (bool disposing) => disposed = true;
+
 		public void AttachNode (AVAudioNode node)
 		{
 			if (!attached.Contains (node))
@@ -73,8 +77,11 @@ namespace AVFoundation
 		{
 		}
 
+		/// <summary>A disposed engine has let go of its native object, so starting it throws.</summary>
 		public bool StartAndReturnError (out NSError outError)
 		{
+			if (disposed)
+				throw new ObjectDisposedException (nameof (AVAudioEngine));
 			outError = null;
 			return Running = true;
 		}

@@ -28,6 +28,7 @@ namespace PianoApp.iOS.Services {
 		AVAudioEngine engine;
 		AVAudioUnitSampler sampler;
 		AVAudioUnitReverb reverb;
+		NSObject didBecomeActiveObserver, willResignActiveObserver;
 
 		public AudioEngine (bool reverb)
 		{
@@ -86,13 +87,15 @@ namespace PianoApp.iOS.Services {
 
 			NSError error;
 			engine.StartAndReturnError (out error);
+			if (error != null)
+				throw new Exception (error.Description);
 		}
 
 		void AddObservers ()
 		{
 			// The engine is paused on resign and restarted here on every activation, and a start
 			// failure throws inside this handler.
-			UIApplication.Notifications.ObserveDidBecomeActive ((sender, e) => {
+			didBecomeActiveObserver = UIApplication.Notifications.ObserveDidBecomeActive ((sender, e) => {
 				NSError error;
 				engine.StartAndReturnError (out error);
 
@@ -100,14 +103,15 @@ namespace PianoApp.iOS.Services {
 					throw new Exception (error.Description);
 			});
 
-			UIApplication.Notifications.ObserveWillResignActive ((sender, e) => {
+			willResignActiveObserver = UIApplication.Notifications.ObserveWillResignActive ((sender, e) => {
 				engine.Pause();
 			});
 		}
 
 		void RemoveObservers()
 		{
-			NSNotificationCenter.DefaultCenter.RemoveObserver (this);
+			NSNotificationCenter.DefaultCenter.RemoveObserver (didBecomeActiveObserver);
+			NSNotificationCenter.DefaultCenter.RemoveObserver (willResignActiveObserver);
 		}
 
 		public void SendControllerEvent (byte controller, byte value, byte channel)
