@@ -26,7 +26,7 @@ namespace PianoApp.Models
         /// </summary>
         public IEnumerable<(MidiNote Note, SKPaint Paint)> GetNotesStyled(Track track)
         {
-            var paint = track.IsEnabled ? track.TrackColorPaint1 : track.TrackColorPaint2;
+            var paint = track.IsEnabled ? track.TrackColorPaint : track.DisabledTrackColorPaint;
             return GetSequenceOfTrack(track).Select(note => (note, paint));
         }
     }

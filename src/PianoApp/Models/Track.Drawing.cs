@@ -29,8 +29,8 @@ namespace PianoApp.Models
         /// a disabled track.
         /// </summary>
         [JsonIgnore]
-        public SKPaint TrackColorPaint1 => new SKPaint { Color = Color.ToSKColor() };
+        public SKPaint TrackColorPaint => new SKPaint { Color = Color.ToSKColor() };
         [JsonIgnore]
-        public SKPaint TrackColorPaint2 => new SKPaint { Color = Color.ToSKColor().WithAlpha(0x80) };
+        public SKPaint DisabledTrackColorPaint => new SKPaint { Color = Color.ToSKColor().WithAlpha(0x80) };
     }
 }

@@ -6,7 +6,7 @@ namespace PianoApp.ViewModels
     public partial class MainViewModel
     {
         public static readonly BindableProperty KeyStatesProperty = BindableProperty.Create(nameof(KeyStates), typeof(float[]), typeof(MainViewModel),
-            propertyChanged: (obj, oldValue, newValue) => ((MainViewModel)obj).KeyStatesChanged((float[])oldValue, (float[])newValue));
+            propertyChanged: (obj, oldValue, newValue) => ((MainViewModel)obj).OnKeyStatesChanged((float[])oldValue, (float[])newValue));
         public static readonly BindableProperty AudioSpectrumProperty = BindableProperty.Create(nameof(AudioSpectrum), typeof(float[]), typeof(MainViewModel),
             propertyChanged: (obj, oldValue, newValue) => ((MainViewModel)obj).OnAudioSpectrumChanged((float[])oldValue, (float[])newValue));
         public static readonly BindableProperty HasMenuShadowProperty = BindableProperty.Create(nameof(HasMenuShadow), typeof(bool), typeof(MainViewModel));

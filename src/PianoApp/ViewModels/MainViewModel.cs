@@ -43,7 +43,7 @@ namespace PianoApp.ViewModels
             }
         }
 
-        private void KeyStatesChanged(float[] oldKeyStates, float[] newKeyStates)
+        private void OnKeyStatesChanged(float[] oldKeyStates, float[] newKeyStates)
         {
         }
 

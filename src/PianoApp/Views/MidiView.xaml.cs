@@ -51,11 +51,11 @@ namespace PianoApp.Views
                 // One ChordTime spans half the view height: with Height 400 and TotalTime ten
                 // chords, width is 10 × 400 / 2 = 2000. A zero ChordTime would throw.
                 var width = project.TotalTime.Ticks * e.Info.Height / (project.ChordTime.Ticks * 2);
-                // The paint from TrackColorPaint2 is disposed after drawing, even when
-                // TrackColorPaint1 is used.
+                // The paint from DisabledTrackColorPaint is disposed after drawing, even when
+                // TrackColorPaint is used.
                 if (Interval.Equals(track.Interval, Interval.MidiTrack))
-                    using (var paint = track.TrackColorPaint2)
-                        RenderService.RenderMidiTrack(canvas, project.GetSequenceOfTrack(track), width, e.Info.Height, track.IsEnabled? track.TrackColorPaint1: paint);
+                    using (var paint = track.DisabledTrackColorPaint)
+                        RenderService.RenderMidiTrack(canvas, project.GetSequenceOfTrack(track), width, e.Info.Height, track.IsEnabled? track.TrackColorPaint: paint);
                 else RenderService.RenderChordTrack(canvas, project.GetNotesStyled(track), width, e.Info.Height);
                 
                 // Uses the same scale as the track width, so the playhead lines up with the drawn
