@@ -10,7 +10,7 @@ namespace PianoApp
         private static readonly string[] notes = new string[12]
         {
             "C",
-            "C\x266f",
+            "C♯",
             "D",
             "E♭",
             "E",

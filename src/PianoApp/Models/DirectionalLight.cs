@@ -17,8 +17,7 @@ namespace PianoApp.Models
         /// </summary>
         private void OnXChanged(float oldValue, float newValue)
         {
-            var d = 0.1;
-            if (Math.Abs(newValue - oldValue) < d)
+            if (Math.Abs(newValue - oldValue) < 0.1)
                 return;
 
             Updated?.Invoke(this, EventArgs.Empty);
@@ -32,8 +31,7 @@ namespace PianoApp.Models
 
         private void OnYChanged(float oldValue, float newValue)
         {
-            var d = 0.1;
-            if (Math.Abs(newValue - oldValue) < d)
+            if (Math.Abs(newValue - oldValue) < 0.1)
                 return;
 
             Updated?.Invoke(this, EventArgs.Empty);
@@ -47,8 +45,7 @@ namespace PianoApp.Models
 
         private void OnZChanged(float oldValue, float newValue)
         {
-            var d = 0.1;
-            if (Math.Abs(newValue - oldValue) < d)
+            if (Math.Abs(newValue - oldValue) < 0.1)
                 return;
 
             Updated?.Invoke(this, EventArgs.Empty);

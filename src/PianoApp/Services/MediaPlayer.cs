@@ -151,9 +151,9 @@ namespace PianoApp.Services
         /// </summary>
         private async void OnRemainTimeTimerElapsed(object sender, EventArgs e)
         {
-            var _currentTime = TimeSpan.FromTicks(_midiPlayer.MidiPlayer.Position);
-            var d = new DateTime(_currentTime.Ticks);
-            CurrentTime = _timeInitialized ? $"-{string.Format("{0:d2}:{1:d2}", (int)_currentTime.TotalMinutes, _currentTime.Seconds)}" : $"{string.Format("{0:d2}:{1:d2}", d.Minute, d.Second)}";
+            var currentTime = TimeSpan.FromTicks(_midiPlayer.MidiPlayer.Position);
+            var d = new DateTime(currentTime.Ticks);
+            CurrentTime = _timeInitialized ? $"-{string.Format("{0:d2}:{1:d2}", (int)currentTime.TotalMinutes, currentTime.Seconds)}" : $"{string.Format("{0:d2}:{1:d2}", d.Minute, d.Second)}";
         }
 
         private async void OnPlayerStatusChanged(object s, EventArgs e)
@@ -364,7 +364,7 @@ namespace PianoApp.Services
             {
                 for (int i = 0; i < 100; i++)
                 {
-                    _midiPlayer.MidiPlayer.Volume += 1 * 0.03f;
+                    _midiPlayer.MidiPlayer.Volume += 0.03f;
                     await Task.Delay(50);
                 }
             }

@@ -97,23 +97,23 @@ namespace PianoApp.Services
         /// </summary>
         public void Softpedal(byte value)
         {
-            this.RecordEvent(new MidiEvent(176, 67, value, null, 0, 0));
+            this.RecordEvent(new MidiEvent(176, SOFTPEDAL, value, null, 0, 0));
         }
 
         public void Sostenuto(byte value)
         {
-            this.RecordEvent(new MidiEvent(176, 66, value, null, 0, 0));
+            this.RecordEvent(new MidiEvent(176, SOSTENUTO, value, null, 0, 0));
         }
 
         public void Sustain(byte value)
         {
-            this.RecordEvent(new MidiEvent(176, 64, value, null, 0, 0));
+            this.RecordEvent(new MidiEvent(176, SUSTAIN, value, null, 0, 0));
         }
 
         public void Record()
         {
             // Resuming keeps the time recorded before the pause, so the clock goes on from there.
-            this.startTime = (new DateTime?(DateTime.Now - ((!this.pauseTime.HasValue) ? TimeSpan.Zero : (this.pauseTime.Value - this.startTime.Value))));
+            this.startTime = DateTime.Now - (!this.pauseTime.HasValue ? TimeSpan.Zero : this.pauseTime.Value - this.startTime.Value);
             this.pauseTime = null;
             this.State = RecorderState.Recording;
         }
@@ -121,7 +121,7 @@ namespace PianoApp.Services
         public void Pause()
         {
             // A second Pause keeps the first pause instant instead of moving it.
-            this.pauseTime = new DateTime?(this.pauseTime.HasValue ? this.pauseTime.Value : DateTime.Now);
+            this.pauseTime = this.pauseTime.HasValue ? this.pauseTime.Value : DateTime.Now;
             this.State = RecorderState.Paused;
         }
 

@@ -176,9 +176,9 @@ namespace PianoApp.Services
                         var msg = lastMsg;
                         while ((msg = msg.GetNext()) != null && IsPlaying && !IsResponseTrack(msg.Event.Track))
                         {
-                            // TotalMilliseconds * 10000 gives TimeSpan ticks, e.g. 1.5 ms becomes
-                            // 15,000.
-                            var stop = timeManager.Time.TotalMilliseconds * 10000;
+                            // TotalMilliseconds * TicksPerMillisecond gives TimeSpan ticks, e.g.
+                            // 1.5 ms becomes 15,000.
+                            var stop = timeManager.Time.TotalMilliseconds * TimeSpan.TicksPerMillisecond;
                             var ticks = DeltaTimeSpec.ConvertDeltaTimeToTicks(msg.DeltaTime);
 
                             switch (msg.Event.EventType)

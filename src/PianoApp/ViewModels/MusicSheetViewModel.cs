@@ -149,9 +149,9 @@ namespace PianoApp.ViewModels
             if ((data1 / 16) == (uint) TouchOnOffCodes.NoteOn || (data1 / 16) == (uint) TouchOnOffCodes.NoteOff) {
                 // The high nibble of the status byte gives the message kind; for example, 0x90 /
                 // 16 = 9.
-                switch ((int) e.MidiMessage[0]/16) {
+                switch (e.MidiMessage[0]/16) {
                     case (int) TouchOnOffCodes.NoteOn:
-                        PressKey ((byte) e.MidiMessage[1], (byte) e.MidiMessage[2]);
+                        PressKey (e.MidiMessage[1], e.MidiMessage[2]);
                         break;
                     case (int) TouchOnOffCodes.NoteOff:
                         if (HighlightRange is {Start:var start,End:var end}) {
@@ -181,7 +181,7 @@ namespace PianoApp.ViewModels
                             }
                         }
 
-                        ReleaseKey ((byte) ev[1]);
+                        ReleaseKey (ev[1]);
                         break;
                 }
             } else {
@@ -419,7 +419,7 @@ namespace PianoApp.ViewModels
 
             SendKeyTouchToWebView ((byte) keyNumber, Convert.ToByte (false));
 
-            Player.UnlightKey ((int) keyNumber);
+            Player.UnlightKey (keyNumber);
         }
         /// <summary>
         /// pressedKeys is kept up to date even while the keyboard is hidden; only the output
@@ -459,7 +459,7 @@ namespace PianoApp.ViewModels
             if (sustain != value) {
                 sustain = value;
                 if (IsKeyboardVisible)
-                    midiOutputDevice.Send ((byte) VKeyEvents.DamperPedal, (byte) 0, (byte) (sustain < 64 ? 0 : 127));
+                    midiOutputDevice.Send ((byte) VKeyEvents.DamperPedal, 0, (byte) (sustain < 64 ? 0 : 127));
             }
         }
 
@@ -468,7 +468,7 @@ namespace PianoApp.ViewModels
             if (softPedal != value) {
                 softPedal = value;
                 if (IsKeyboardVisible)
-                    midiOutputDevice.Send ((byte) VKeyEvents.SoftPedal, (byte) 0, (byte) (softPedal < 64 ? 0 : 127));
+                    midiOutputDevice.Send ((byte) VKeyEvents.SoftPedal, 0, (byte) (softPedal < 64 ? 0 : 127));
             }
         }
         void Sostenuto (byte value)
@@ -476,7 +476,7 @@ namespace PianoApp.ViewModels
             if (sostenuto != value) {
                 sostenuto = value;
                 if (IsKeyboardVisible)
-                    midiOutputDevice.Send ((byte) VKeyEvents.SostenutoPedal, (byte) 0, (byte) (sostenuto < 64 ? 0 : 127));
+                    midiOutputDevice.Send ((byte) VKeyEvents.SostenutoPedal, 0, (byte) (sostenuto < 64 ? 0 : 127));
             }
         }
 

@@ -123,8 +123,7 @@ namespace PianoApp.iOS.Services {
 
 		public void Sustain (byte value)
 		{
-			byte controller = 64;
-			SendControllerEvent (controller, value, 0);
+			SendControllerEvent (CTL_SUSTAIN, value, 0);
 		}
 		public void Sustain(bool hold)
 		{
@@ -139,8 +138,7 @@ namespace PianoApp.iOS.Services {
 		}
 		public void Sostenuto(byte value)
 		{
-			byte controller = 66;
-			SendControllerEvent (controller, value, 0);
+			SendControllerEvent (CTL_SOSTENUTO, value, 0);
 		}
 
 		public void Softpedal(bool hold)
@@ -149,8 +147,7 @@ namespace PianoApp.iOS.Services {
 		}
 		public void Softpedal(byte value)
 		{
-			byte controller = 67;
-			SendControllerEvent (controller, value, 0);
+			SendControllerEvent (CTL_SOFTPEDAL, value, 0);
 		}
 
 		public void NoteOn (byte noteNum, byte velocity, byte channel)
