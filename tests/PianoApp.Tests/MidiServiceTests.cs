@@ -66,6 +66,10 @@ namespace PianoApp.Tests
         [Fact]
         public async Task TogglePlayPlaysInOrderAndPauses()
         {
+            // The test host holds pool threads in blocking waits; a paused play and the resumed
+            // one each hold one more, so the clock's timer is given threads to run on.
+            System.Threading.ThreadPool.GetMinThreads(out _, out int completionThreads);
+            System.Threading.ThreadPool.SetMinThreads(16, completionThreads);
             var service = new MidiService(null);
             await service.LoadFile(TwoTrackFile());
             var received = new List<MessageReceivedEventArgs>();
@@ -101,12 +105,13 @@ namespace PianoApp.Tests
             Assert.True(position > TimeSpan.Zero);
 
             // Resumed after a few seconds: play goes on after the last message sent, to the end,
-            // and the paused play's own ending doesn't stop it.
+            // at its time in the file, and the paused play's own ending doesn't stop it.
             await Task.Delay(3600);
             _ = service.TogglePlay();
             for (int i = 0; i < 300 && received.Count < 16; i++)
                 await Task.Delay(10);
             Assert.Equal(allNotes, Notes());
+            Assert.All(received.Skip(count).Where(e => e.Message.DeltaTime > 500), e => Assert.InRange(e.Position.TotalMilliseconds, e.Message.DeltaTime * 0.85, e.Message.DeltaTime * 1.15));
         }
     }
 }

@@ -164,7 +164,7 @@ namespace PianoApp.Services
                 using var resetEvent = new ManualResetEvent(false);
 
                 TempTimeManager timeManager = null;
-                timeManager = new TempTimeManager((double)currentTime.Ticks / DeltaTimeSpec.ConvertDeltaTimeToTicks(TimeSpan.TicksPerSecond))
+                timeManager = new TempTimeManager(currentTime.TotalSeconds)
                 {
                     AutoIncrement = false,
                     AutoAdvance = false,
