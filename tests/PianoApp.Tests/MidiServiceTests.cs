@@ -76,6 +76,7 @@ namespace PianoApp.Tests
             service.MessageReceived += (s, e) => { lock (received) received.Add(e); };
             const string allNotes = "48+ 55+ 60+ 60- 62+ 62- 64+ 64- 65+ 65- 67+ 48- 55- 67- 69+ 69-";
             string Notes() => string.Join(" ", received.Select(e => e.Message.Event.Msb + ((e.Message.Event.StatusByte & 0xF0) == 0x90 ? "+" : "-")));
+            void AtTheirTime(IEnumerable<MessageReceivedEventArgs> events) => Assert.All(events.Where(e => e.Message.DeltaTime > 500), e => Assert.InRange(e.Position.TotalMilliseconds, e.Message.DeltaTime * 0.85, e.Message.DeltaTime * 1.15));
 
             var play = service.TogglePlay();
             Assert.Same(play, await Task.WhenAny(play, Task.Delay(15000)));
@@ -88,7 +89,7 @@ namespace PianoApp.Tests
             // positions within 15% of their time in the file past the first 500 ms.
             Assert.Equal(allNotes, Notes());
             Assert.All(received, e => Assert.Equal(0, e.Message.Event.Track));
-            Assert.All(received.Where(e => e.Message.DeltaTime > 500), e => Assert.InRange(e.Position.TotalMilliseconds, e.Message.DeltaTime * 0.85, e.Message.DeltaTime * 1.15));
+            AtTheirTime(received);
 
             // Paused midway: the messages stop and the position stays.
             received.Clear();
@@ -111,7 +112,7 @@ namespace PianoApp.Tests
             for (int i = 0; i < 300 && received.Count < 16; i++)
                 await Task.Delay(10);
             Assert.Equal(allNotes, Notes());
-            Assert.All(received.Skip(count).Where(e => e.Message.DeltaTime > 500), e => Assert.InRange(e.Position.TotalMilliseconds, e.Message.DeltaTime * 0.85, e.Message.DeltaTime * 1.15));
+            AtTheirTime(received.Skip(count));
         }
     }
 }
